@@ -11,7 +11,6 @@ namespace DevExpress.XtraGrid.Menu {
 	using DevExpress.XtraGrid.Localization;
 	using DevExpress.XtraGrid.Views.Base;
 	using DevExpress.XtraGrid.Views.Grid;
-	using DevExpress.XtraGrid.Views;
 	using DevExpress.XtraEditors;
 	using DevExpress.XtraGrid.Menu;
 

@@ -1,15 +1,11 @@
 namespace DevExpress.XtraGrid.Views.Grid {
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using DevExpress.Data.Filtering;
 	using DevExpress.XtraGrid;
 	using DevExpress.XtraGrid.Columns;
 	using DevExpress.XtraGrid.Filter;
-	using DevExpress.Data.Filtering.Helpers;
 	using DevExpress.XtraGrid.Filter.Parser;
 	using DevExpress.XtraGrid.Localization;
-	using DevExpress.Utils.Drawing;
-	using DevExpress.Utils.Paint;
 	using DevExpress.XtraGrid.Menu;
 	using DevExpress.XtraEditors;
 	using DevExpress.Utils.Controls;
