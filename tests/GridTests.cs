@@ -1,30 +1,134 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
+using DevExpress.Data.Summary;
+using DevExpress.Utils.Menu;
 using DevExpress.XtraGrid;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Filter;
+using DevExpress.XtraGrid.Filter.Parser;
+using DevExpress.XtraGrid.Menu;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class GridTests {
-	[Fact]
-	public void Smoke() {
+	static DataTable Table(int extraRows) {
 		DataTable t = new DataTable();
-		t.Columns.Add("Name", typeof(string));
+		t.Columns.Add("Country", typeof(string));
+		t.Columns.Add("City", typeof(string));
 		t.Columns.Add("Price", typeof(int));
-		t.Rows.Add("a", 1); t.Rows.Add("b", 2); t.Rows.Add("a", 3);
-		Form f = new Form(); f.Size = new Size(400, 300);
-		GridControl g = new GridControl(); g.Dock = DockStyle.Fill; f.Controls.Add(g);
-		GridView v = new GridView(); g.MainView = v; g.DataSource = t;
-		f.Show();
-		Assert.Equal(2, v.Columns.Count);
-		Assert.Equal(3, v.RowCount);
-		v.Columns["Name"].GroupIndex = 0;
-		Assert.Equal(2, v.RowCount);
-		v.ExpandAllGroups();
-		Assert.Equal(5, v.RowCount);
-		Console.WriteLine(v.GetGroupRowDisplayText(-1));
-		Bitmap b = new Bitmap(400, 300); f.DrawToBitmap(b, new Rectangle(0,0,400,300)); b.Save("/tmp/shot.png");
-		f.Close();
+		t.Rows.Add("USA", "NY", 10);
+		t.Rows.Add("UK", "London", 20);
+		t.Rows.Add("USA", "LA", 30);
+		t.Rows.Add("UK", "London", 5);
+		t.Rows.Add("France", "Paris", 7);
+		for(int i = 0; i < extraRows; i++) t.Rows.Add("Spain", "Madrid" + i, i);
+		return t;
+	}
+	// A view bound to data in a GridControl on a shown form, as a program has it.
+	static GridView Show(object data, int width = 400, int height = 300) {
+		Form form = new Form();
+		form.ClientSize = new Size(width, height);
+		GridControl grid = new GridControl();
+		grid.Dock = DockStyle.Fill;
+		form.Controls.Add(grid);
+		GridView view = new GridView();
+		grid.MainView = view;
+		grid.DataSource = data;
+		form.Show();
+		view.CheckLoaded();
+		return view;
+	}
+	static void Mouse(GridView view, string action, Point pt, MouseButtons button = MouseButtons.Left) {
+		MouseEventArgs e = new MouseEventArgs(button, 1, pt.X, pt.Y, 0);
+		if(action == "down") view.Handler.OnMouseDown(e);
+		else if(action == "move") view.Handler.OnMouseMove(e);
+		else view.Handler.OnMouseUp(e);
+	}
+	static Point Center(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
+	static Rectangle HeaderBounds(GridView view, int index) { return ((GridColumnInfo)view.ViewInfo.ColumnsInfo[index]).Bounds; }
+
+	[Fact]
+	public void ParserReadsComparisonsJoinedByAndOrNot() {
+		Parser p = new Parser("[Price] >= 10 AND [Name] = 'abc'");
+		Assert.Equal(2, p.ExpressionsCount);
+		Assert.True(p.ExpressionsOperator);
+		Assert.Equal("[Price]", p.First.Property);
+		Assert.Equal(ExpressionOperators.GreaterOrEqual, p.First.ExpressionOperator);
+		Assert.Equal("10", p.First.Constant);
+		Assert.Equal(ExpressionOperators.Equals, p.Second.ExpressionOperator);
+		Assert.Equal("abc", p.Second.Constant);
+		p = new Parser("[A] < 1 OR [B] LIKE 'x%'");
+		Assert.False(p.ExpressionsOperator);
+		Assert.Equal(ExpressionOperators.Like, p.Second.ExpressionOperator);
+		p = new Parser("NOT [A] = 1");
+		Assert.Equal(ExpressionOperators.NotEquals, p.First.ExpressionOperator);
+		p = new Parser("abc");
+		Assert.Equal(0, p.ExpressionsCount);
+		Assert.Null(p.First);
+	}
+	[Fact]
+	public void FilterItemShowsItsTextInAList() {
+		ListBox list = new ListBox();
+		list.Items.Add(new FilterItem("Ten", 10));
+		Assert.Equal("Ten", list.GetItemText(list.Items[0]));
+		Assert.Equal(10, ((FilterItem)list.Items[0]).Value);
+	}
+	[Fact]
+	public void BindingCreatesColumnsAndReadsRows() {
+		GridView view = Show(Table(0));
+		Assert.Equal(new string[] { "Country", "City", "Price" }, new string[] { view.Columns[0].FieldName, view.Columns[1].Caption, view.Columns[2].FieldName });
+		Assert.Equal(5, view.RowCount);
+		Assert.Equal(30, view.GetRowCellValue(2, view.Columns["Price"]));
+		view = Show(new Point[] { new Point(3, 4) });
+		Assert.Equal(4, view.GetRowCellValue(0, view.Columns["Y"]));
+	}
+	[Fact]
+	public void SettingsAreClampedAndRelayoutAfterEndUpdate() {
+		GridView view = Show(Table(0));
+		view.GroupRowHeight = 150; Assert.Equal(100, view.GroupRowHeight);
+		view.GroupRowHeight = -5; Assert.Equal(-1, view.GroupRowHeight);
+		view.RowSeparatorHeight = 200; Assert.Equal(100, view.RowSeparatorHeight);
+		view.RowSeparatorHeight = -1; Assert.Equal(0, view.RowSeparatorHeight);
+		view.PreviewIndent = -7; view.ColumnPanelRowHeight = -9; view.FooterPanelHeight = -3; view.LevelIndent = -4; view.IndicatorWidth = -6;
+		Assert.Equal(new int[] { -1, -1, -1, -1, -1 }, new int[] { view.PreviewIndent, view.ColumnPanelRowHeight, view.FooterPanelHeight, view.LevelIndent, view.IndicatorWidth });
+		view.PreviewLineCount = 0; view.BestFitMaxRowCount = -5; view.DefaultRelationIndex = -2; view.HorzScrollStep = 0; view.FixedLineWidth = 0;
+		Assert.Equal(new int[] { -1, -1, 0, 1, 1 }, new int[] { view.PreviewLineCount, view.BestFitMaxRowCount, view.DefaultRelationIndex, view.HorzScrollStep, view.FixedLineWidth });
+		view.PreviewFieldName = null; view.VertScrollTipFieldName = null;
+		Assert.Equal("", view.PreviewFieldName + view.VertScrollTipFieldName);
+		view.BeginUpdate();
+		view.RowHeight = 40;
+		Assert.NotEqual(40, view.ViewInfo.RowHeight);
+		view.EndUpdate();
+		Assert.Equal(40, view.ViewInfo.RowHeight);
+	}
+	[Fact]
+	public void DragAndResizeFollowTheColumnAndViewOptions() {
+		GridView view = Show(Table(0));
+		GridColumn country = view.Columns["Country"], city = view.Columns["City"], price = view.Columns["Price"];
+		Assert.True(view.CanDragColumn(city));
+		city.OptionsColumn.AllowMove = false;
+		Assert.False(view.CanDragColumn(city));
+		view.OptionsCustomization.AllowColumnMoving = false;
+		Assert.False(view.CanDragColumn(price));
+		view.OptionsCustomization.AllowColumnMoving = true;
+		country.GroupIndex = 0;
+		price.VisibleIndex = -1;
+		Assert.False(view.CanDragColumn(city));
+		city.OptionsColumn.AllowMove = true;
+		Assert.False(view.CanDragColumn(city));
+		Assert.True(view.CanDragColumn(country));
+		Assert.True(view.CanDragColumn(price));
+		Assert.True(view.CanResizeColumn(city));
+		city.OptionsColumn.AllowSize = false;
+		Assert.False(view.CanResizeColumn(city));
+		view.OptionsCustomization.AllowColumnResizing = false;
+		Assert.False(view.CanResizeColumn(price));
+		Assert.False(view.CanResizeColumn(null));
 	}
 }
