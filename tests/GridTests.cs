@@ -17,7 +17,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GridTests {
-	static DataTable Table(int extraRows) {
+	internal static DataTable Table(int extraRows) {
 		DataTable t = new DataTable();
 		t.Columns.Add("Country", typeof(string));
 		t.Columns.Add("City", typeof(string));
@@ -31,7 +31,7 @@ public class GridTests {
 		return t;
 	}
 	// A view bound to data in a GridControl on a shown form, as a program has it.
-	static GridView Show(object data, int width = 400, int height = 300) {
+	internal static GridView Show(object data, int width = 400, int height = 300) {
 		Form form = new Form();
 		form.ClientSize = new Size(width, height);
 		GridControl grid = new GridControl();
@@ -44,14 +44,14 @@ public class GridTests {
 		view.CheckLoaded();
 		return view;
 	}
-	static void Mouse(GridView view, string action, Point pt, MouseButtons button = MouseButtons.Left) {
+	internal static void Mouse(GridView view, string action, Point pt, MouseButtons button = MouseButtons.Left) {
 		MouseEventArgs e = new MouseEventArgs(button, 1, pt.X, pt.Y, 0);
 		if(action == "down") view.Handler.OnMouseDown(e);
 		else if(action == "move") view.Handler.OnMouseMove(e);
 		else view.Handler.OnMouseUp(e);
 	}
-	static Point Center(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
-	static Rectangle HeaderBounds(GridView view, int index) { return ((GridColumnInfo)view.ViewInfo.ColumnsInfo[index]).Bounds; }
+	internal static Point Center(Rectangle r) { return new Point(r.X + r.Width / 2, r.Y + r.Height / 2); }
+	internal static Rectangle HeaderBounds(GridView view, int index) { return ((GridColumnInfo)view.ViewInfo.ColumnsInfo[index]).Bounds; }
 
 	[Fact]
 	public void ParserReadsComparisonsJoinedByAndOrNot() {
@@ -130,5 +130,137 @@ public class GridTests {
 		view.OptionsCustomization.AllowColumnResizing = false;
 		Assert.False(view.CanResizeColumn(price));
 		Assert.False(view.CanResizeColumn(null));
+	}
+}
+public class GroupingTests {
+	[Fact]
+	public void GroupingByTwoColumnsGivesGroupRowsInOrder() {
+		DataTable table = GridTests.Table(0);
+		GridView view = GridTests.Show(table);
+		view.Columns["City"].GroupIndex = 0;
+		view.Columns["Country"].GroupIndex = 0;
+		Assert.Equal(2, view.SortInfo.GroupCount);
+		Assert.Equal(1, view.Columns["City"].GroupIndex);
+		Assert.Equal(new object[] { view.Columns["Price"] }, view.VisibleColumns.ToArray());
+		Assert.Equal(3, view.RowCount);
+		view.ExpandAllGroups();
+		string rows = "";
+		for(int i = 0; i < view.RowCount; i++) {
+			int handle = view.DataController.GetVisibleRowHandle(i);
+			rows += view.IsGroupRow(handle) ? view.DataController.GetRowLevel(handle) + ":" + view.DataController.GetGroupRowValue(handle) + " " : table.Rows[handle]["Price"] + " ";
+		}
+		Assert.Equal("0:France 1:Paris 7 0:UK 1:London 20 5 0:USA 1:LA 30 1:NY 10 ", rows);
+		Assert.Equal(2, view.DataController.GetChildRowCount(view.DataController.GetVisibleRowHandle(3)));
+	}
+	[Fact]
+	public void GroupCommandsChangeTheRows() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.Columns["Country"].GroupIndex = 0;
+		Assert.Equal(3, view.RowCount);
+		view.SetRowExpanded(view.DataController.GetVisibleRowHandle(1), true);
+		Assert.Equal(5, view.RowCount);
+		view.ExpandAllGroups();
+		Assert.Equal(8, view.RowCount);
+		view.CollapseAllGroups();
+		Assert.Equal(3, view.RowCount);
+		view.ClearGrouping();
+		Assert.Equal(0, view.SortInfo.GroupCount);
+		Assert.Equal(5, view.RowCount);
+		Assert.Equal(0, view.Columns["Country"].VisibleIndex);
+	}
+}
+public class LayoutTests {
+	[Fact]
+	public void HitInfoTellsWhatIsAtAPoint() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.Columns["Country"].GroupIndex = 0;
+		GridViewInfo vi = view.ViewInfo;
+		Assert.Equal(GridHitTest.GroupPanel, view.CalcHitInfo(vi.ViewRects.GroupPanel.Right - 5, vi.ViewRects.GroupPanel.Y + 5).HitTest);
+		GridHitInfo hit = view.CalcHitInfo(GridTests.Center(((GridColumnInfo)vi.GroupPanelColumns[0]).Bounds));
+		Assert.Equal(GridHitTest.GroupPanelColumn, hit.HitTest);
+		Assert.Same(view.Columns["Country"], hit.Column);
+		Rectangle header = GridTests.HeaderBounds(view, 0);
+		hit = view.CalcHitInfo(GridTests.Center(header));
+		Assert.Equal(GridHitTest.Column, hit.HitTest);
+		Assert.Same(view.Columns["City"], hit.Column);
+		Assert.Equal(GridHitTest.ColumnEdge, view.CalcHitInfo(header.Right - 2, header.Y + 2).HitTest);
+		Rectangle row = vi.GetRowBounds(vi.Rows[1]);
+		hit = view.CalcHitInfo(row.Right - 5, row.Y + 2);
+		Assert.Equal(GridHitTest.GroupRow, hit.HitTest);
+		Assert.Equal(vi.Rows[1].RowHandle, hit.RowHandle);
+		Assert.Equal(GridHitTest.GroupRowButton, view.CalcHitInfo(GridTests.Center(vi.GetGroupButtonBounds(vi.Rows[1], row))).HitTest);
+		view.ExpandAllGroups();
+		row = vi.GetRowBounds(vi.Rows[1]);
+		hit = view.CalcHitInfo(header.X + 5, row.Y + 2);
+		Assert.Equal(GridHitTest.RowCell, hit.HitTest);
+		Assert.Equal(4, hit.RowHandle);
+		Assert.Same(view.Columns["City"], hit.Column);
+		Assert.Equal(GridHitTest.None, view.CalcHitInfo(100, 295).HitTest);
+	}
+	[Fact]
+	public void LayoutKeepsTheRowsOnScreen() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.RowSeparatorHeight = 2;
+		view.Columns["Country"].GroupIndex = 0;
+		view.SetRowExpanded(-2, true);
+		GridRowCollection rows = view.ViewInfo.Rows;
+		Assert.Equal(5, rows.Count);
+		GridRow row = rows.RowByHandle(1);
+		Assert.Equal(2, row.VisibleIndex);
+		Assert.Equal(1, row.Level);
+		Assert.Equal(view.ViewInfo.RowHeight + 2, row.TotalHeight);
+		Assert.Equal("UK", rows[1].RowKey);
+		Assert.Null(rows.RowByHandle(0));
+	}
+	[Fact]
+	public void BestFitWidensToTheTextsWithinTheRules() {
+		DataTable table = GridTests.Table(0);
+		table.Rows[4]["City"] = "A city with a very long name indeed";
+		GridView view = GridTests.Show(table);
+		view.OptionsView.ColumnAutoWidth = false;
+		view.Columns["Price"].MinWidth = 150;
+		view.Columns["Country"].OptionsColumn.AllowSize = false;
+		view.BestFitColumns();
+		Assert.True(view.Columns["City"].Width > 150);
+		Assert.Equal(150, view.Columns["Price"].Width);
+		Assert.Equal(75, view.Columns["Country"].Width);
+		view.BestFitMaxRowCount = 2;
+		view.BestFitColumns();
+		Assert.True(view.Columns["City"].Width < 100);
+	}
+	[Fact]
+	public void ScrollingIsClampedAndRaisesEvents() {
+		GridView view = GridTests.Show(GridTests.Table(50), 200, 200);
+		view.OptionsView.ColumnAutoWidth = false;
+		int top = 0, left = 0;
+		view.TopRowChanged += delegate { top++; };
+		view.LeftCoordChanged += delegate { left++; };
+		view.LeftCoord = 10000;
+		Assert.Equal(view.CalcHScrollRange() - view.ViewInfo.ViewRects.ColumnPanelWidth, view.LeftCoord);
+		Assert.Equal(view.LeftCoord, ((ScrollBar)view.GridControl.Controls[0]).Value);
+		view.LeftCoord = -5;
+		Assert.Equal(0, view.LeftCoord);
+		view.TopRowIndex = 1000;
+		int last = view.TopRowIndex;
+		Assert.True(last > 40 && last < 55);
+		Assert.Equal(view.RowCount, view.ViewInfo.Rows.Count + last);
+		view.TopRowIndex = -3;
+		Assert.Equal(0, view.TopRowIndex);
+		((ScrollBar)view.GridControl.Controls[1]).Value = 5;
+		Assert.Equal(5, view.TopRowIndex);
+		Assert.Equal(3, top);
+		Assert.Equal(2, left);
+	}
+	[Fact]
+	public void ScrollBarsFollowTheirSettings() {
+		GridView view = GridTests.Show(GridTests.Table(50), 200, 200);
+		Assert.True(view.ViewInfo.VScrollVisible);
+		Assert.False(view.ViewInfo.HScrollVisible);
+		view.VertScrollVisibility = ScrollVisibility.Never;
+		view.HorzScrollVisibility = ScrollVisibility.Always;
+		Assert.False(view.ViewInfo.VScrollVisible);
+		Assert.True(view.ViewInfo.HScrollVisible);
+		view = GridTests.Show(GridTests.Table(0));
+		Assert.False(view.ViewInfo.VScrollVisible);
 	}
 }
