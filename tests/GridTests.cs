@@ -264,3 +264,89 @@ public class LayoutTests {
 		Assert.False(view.ViewInfo.VScrollVisible);
 	}
 }
+public class MouseTests {
+	[Fact]
+	public void MouseSequencesSetTheStates() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		GridColumn city = view.Columns["City"];
+		view.OptionsView.ColumnAutoWidth = false;
+		Rectangle header = GridTests.HeaderBounds(view, 1);
+		GridTests.Mouse(view, "down", GridTests.Center(header));
+		Assert.Equal(GridState.ColumnDown, view.State);
+		Assert.Same(city, view.PressedColumn);
+		GridTests.Mouse(view, "up", GridTests.Center(header));
+		Assert.True(view.IsDefaultState);
+		Assert.Null(view.PressedColumn);
+		GridTests.Mouse(view, "down", new Point(header.Right - 1, header.Y + 2));
+		Assert.True(view.IsSizingState);
+		GridTests.Mouse(view, "move", new Point(header.Right + 39, header.Y + 2));
+		Assert.Equal(115, city.Width);
+		GridTests.Mouse(view, "move", new Point(0, header.Y + 2));
+		Assert.Equal(city.MinWidth, city.Width);
+		GridTests.Mouse(view, "up", Point.Empty);
+		header = GridTests.HeaderBounds(view, 1);
+		GridTests.Mouse(view, "down", GridTests.Center(header));
+		GridTests.Mouse(view, "move", new Point(header.X + 30, header.Y));
+		Assert.True(view.IsDraggingState);
+		GridTests.Mouse(view, "up", new Point(100, 10));
+		Assert.Equal(0, city.GroupIndex);
+		Assert.True(view.IsDefaultState);
+		GridTests.Mouse(view, "down", GridTests.Center(((GridColumnInfo)view.ViewInfo.GroupPanelColumns[0]).Bounds));
+		GridTests.Mouse(view, "move", new Point(50, 60));
+		GridTests.Mouse(view, "up", GridTests.Center(GridTests.HeaderBounds(view, 0)));
+		Assert.Equal(-1, city.GroupIndex);
+		Assert.Equal(0, city.VisibleIndex);
+	}
+	[Fact]
+	public void GroupPanelMenuRunsItsCommands() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		GridViewGroupPanelMenu menu = new GridViewGroupPanelMenu(view);
+		menu.Show(new Point(10, 10));
+		Assert.Equal(3, menu.Items.Count);
+		foreach(DXMenuItem item in menu.Items) Assert.False(item.Enabled);
+		Assert.True(((DXMenuItem)menu.Items[2]).BeginGroup);
+		view.Columns["Country"].GroupIndex = 0;
+		menu.Show(new Point(10, 10));
+		Assert.Equal("Full Expand", ((DXMenuItem)menu.Items[0]).Caption);
+		((DXMenuItem)menu.Items[0]).PerformClick();
+		Assert.Equal(8, view.RowCount);
+		((DXMenuItem)menu.Items[1]).PerformClick();
+		Assert.Equal(3, view.RowCount);
+		GridMenuItemClickEventHandler handler = delegate(object sender, GridMenuItemClickEventArgs e) { e.Handled = e.MenuType == GridMenuType.Group; };
+		view.GridMenuItemClick += handler;
+		((DXMenuItem)menu.Items[2]).PerformClick();
+		Assert.Equal(1, view.SortInfo.GroupCount);
+		view.GridMenuItemClick -= handler;
+		((DXMenuItem)menu.Items[2]).PerformClick();
+		Assert.Equal(0, view.SortInfo.GroupCount);
+	}
+	[Fact]
+	public void EditingWritesTheValueBack() {
+		DataTable table = GridTests.Table(0);
+		GridView view = GridTests.Show(table);
+		Rectangle cell = view.ViewInfo.GetCellBounds(1, view.Columns["Price"]);
+		GridTests.Mouse(view, "down", GridTests.Center(cell));
+		Assert.False(view.IsEditing);
+		GridTests.Mouse(view, "down", GridTests.Center(cell));
+		Assert.True(view.IsEditing);
+		Assert.Equal("20", view.EditingValue);
+		view.EditingValue = "99";
+		view.CloseEditor();
+		Assert.Equal(99, table.Rows[1]["Price"]);
+		Assert.Null(view.ActiveEditor);
+		Assert.True(view.IsDefaultState);
+	}
+	[Fact]
+	public void CustomizationFormListsHiddenColumnsAndTakesBounds() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.Columns["City"].VisibleIndex = -1;
+		view.ShowCustomization();
+		Assert.Single(view.CustomizationForm.Columns.Items);
+		Size size = view.CustomizationForm.Size;
+		view.CustomizationFormBounds = new Rectangle(20, 30, 150, 300);
+		Assert.Equal(new Rectangle(20, 30, 0, 300), view.CustomizationFormBounds);
+		Assert.Equal(new Rectangle(20, 30, size.Width, 300), view.CustomizationForm.Bounds);
+		view.HideCustomization();
+		Assert.Null(view.CustomizationForm);
+	}
+}
