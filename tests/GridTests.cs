@@ -350,3 +350,156 @@ public class MouseTests {
 		Assert.Null(view.CustomizationForm);
 	}
 }
+public class MasterDetailTests {
+	static GridView ShowMaster() {
+		DataSet data = new DataSet();
+		DataTable customers = data.Tables.Add("Customers"), orders = data.Tables.Add("Orders");
+		customers.Columns.Add("Id", typeof(int));
+		customers.Rows.Add(1);
+		customers.Rows.Add(2);
+		orders.Columns.Add("CustomerId", typeof(int));
+		orders.Rows.Add(1);
+		orders.Rows.Add(1);
+		data.Relations.Add("Orders", customers.Columns["Id"], orders.Columns["CustomerId"]);
+		return GridTests.Show(customers);
+	}
+	[Fact]
+	public void MasterRowsExpandByTheRules() {
+		GridView view = ShowMaster();
+		Assert.True(view.IsShowDetailButtons);
+		Assert.True(view.CanExpandMasterRow(0));
+		Assert.False(view.CanExpandMasterRow(1));
+		view.OptionsDetail.AllowExpandEmptyDetails = true;
+		Assert.True(view.CanExpandMasterRow(1));
+		view.GridControl.ShowOnlyPredefinedDetails = true;
+		Assert.False(view.CanExpandMasterRow(0));
+		view.GridControl.PredefinedDetailNames.Add("Orders");
+		Assert.True(view.CanExpandMasterRow(0));
+		view.MasterRowExpanding += delegate(object sender, MasterRowCanExpandEventArgs e) { e.Allow = e.RowHandle != 0; };
+		Assert.False(view.CanExpandMasterRow(0));
+		Assert.True(view.CanExpandMasterRow(1));
+		view.OptionsDetail.EnableMasterViewMode = false;
+		Assert.False(view.CanExpandMasterRow(1));
+	}
+	[Fact]
+	public void SetMasterRowExpandedAsksTheHandlers() {
+		GridView view = ShowMaster();
+		int height = view.ViewInfo.Rows[0].TotalHeight;
+		GridTests.Mouse(view, "down", GridTests.Center(view.ViewInfo.GetDetailButtonBounds(view.ViewInfo.GetRowBounds(view.ViewInfo.Rows[0]))));
+		Assert.True(view.GetMasterRowExpandedEx(0, 0));
+		Assert.Equal(height + 3 * view.ViewInfo.RowHeight, view.ViewInfo.Rows[0].TotalHeight);
+		bool allow = false;
+		view.MasterRowCollapsing += delegate(object sender, MasterRowCanExpandEventArgs e) { e.Allow = allow; };
+		view.SetMasterRowExpanded(0, false);
+		Assert.True(view.GetMasterRowExpanded(0));
+		allow = true;
+		view.SetMasterRowExpanded(0, false);
+		Assert.False(view.GetMasterRowExpanded(0));
+		view.SetMasterRowExpanded(1, true);
+		Assert.False(view.GetMasterRowExpanded(1));
+	}
+	[Fact]
+	public void GroupRowsShowTheirSummaries() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.Columns["Country"].GroupIndex = 0;
+		view.GroupSummary.Add(SummaryItemType.Count, "Price");
+		view.GroupSummary.Add(SummaryItemType.Sum, "Price");
+		Assert.Equal("Country: UK (Count=2 Sum Price=25)", view.GetGroupRowDisplayText(view.DataController.GetVisibleRowHandle(1)));
+		view.GroupFormat = "{1}";
+		Assert.Equal("UK", view.GetGroupRowDisplayText(view.DataController.GetVisibleRowHandle(1)));
+	}
+	[Fact]
+	public void TotalSummaryFollowsTheData() {
+		DataTable table = GridTests.Table(0);
+		GridView view = GridTests.Show(table);
+		view.TotalSummary.BeginUpdate();
+		GridSummaryItem max = view.TotalSummary.Add(SummaryItemType.Max, "Price");
+		Assert.Null(max.SummaryValue);
+		view.TotalSummary.CancelUpdate();
+		GridSummaryItem sum = view.TotalSummary.Add(SummaryItemType.Sum, "Price");
+		Assert.Equal(72m, sum.SummaryValue);
+		Assert.Equal(30, max.SummaryValue);
+		table.Rows[0]["Price"] = 100;
+		Assert.Equal(162m, sum.SummaryValue);
+		Assert.Equal(100, max.SummaryValue);
+	}
+}
+public class CopyTests {
+	[Fact]
+	public void AssignCopiesSettingsStylesAndOptionallyEvents() {
+		GridView source = GridTests.Show(GridTests.Table(50), 200, 200), copy = GridTests.Show(GridTests.Table(50), 200, 200), plain = GridTests.Show(GridTests.Table(50), 200, 200);
+		int calls = 0;
+		source.TopRowChanged += delegate { calls++; };
+		source.GroupRowHeight = 30;
+		source.OptionsView.ShowGroupPanel = false;
+		source.OptionsDetail.AllowExpandEmptyDetails = true;
+		source.ViewStyles["Row"].BackColor = Color.Red;
+		source.Columns["Price"].Caption = "Cost";
+		source.Columns["City"].GroupIndex = 0;
+		copy.Assign(source, true);
+		plain.Assign(source, false);
+		Assert.Equal(30, plain.GroupRowHeight);
+		Assert.False(plain.OptionsView.ShowGroupPanel);
+		Assert.True(plain.OptionsDetail.AllowExpandEmptyDetails);
+		Assert.Equal("Cost", plain.Columns["Price"].Caption);
+		Assert.Equal(0, plain.Columns["City"].GroupIndex);
+		Assert.Equal(Color.Red, plain.ViewStyles["Row"].BackColor);
+		plain.ViewStyles["Row"].BackColor = Color.Blue;
+		Assert.Equal(Color.Red, source.ViewStyles["Row"].BackColor);
+		plain.TopRowIndex = 2;
+		Assert.Equal(0, calls);
+		copy.TopRowIndex = 2;
+		Assert.Equal(1, calls);
+	}
+	[Fact]
+	public void SynchronizeTakesDataAndVisualSettings() {
+		GridView source = GridTests.Show(GridTests.Table(0)), target = GridTests.Show(GridTests.Table(0));
+		source.Columns["Country"].GroupIndex = 0;
+		source.Columns["Price"].VisibleIndex = 0;
+		source.Columns["City"].Width = 120;
+		source.OptionsView.ShowGroupPanel = false;
+		source.RowHeight = 30;
+		target.SynchronizeData(source);
+		Assert.Equal(0, target.Columns["Country"].GroupIndex);
+		Assert.Equal(3, target.RowCount);
+		Assert.True(target.OptionsView.ShowGroupPanel);
+		target.SynchronizeVisual(source);
+		Assert.Equal(0, target.Columns["Price"].VisibleIndex);
+		Assert.Equal(120, target.Columns["City"].Width);
+		Assert.False(target.OptionsView.ShowGroupPanel);
+		Assert.Equal(30, target.RowHeight);
+	}
+	[Fact]
+	public void LayoutIsSavedAndRestored() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		string file = Path.GetTempFileName();
+		view.GroupRowHeight = 30;
+		view.OptionsView.ShowGroupPanel = false;
+		view.SaveLayoutToXml(file);
+		Assert.DoesNotContain("CustomizationFormBounds", File.ReadAllText(file));
+		view.GroupRowHeight = 50;
+		view.RowHeight = 25;
+		view.OptionsView.ShowGroupPanel = true;
+		view.OptionsDetail.AllowExpandEmptyDetails = true;
+		OptionsLayoutGrid options = new OptionsLayoutGrid();
+		view.RestoreLayoutFromXml(file, options);
+		Assert.Equal(new int[] { 30, -1 }, new int[] { view.GroupRowHeight, view.RowHeight });
+		Assert.True(view.OptionsView.ShowGroupPanel && view.OptionsDetail.AllowExpandEmptyDetails);
+		view.RestoreLayoutFromXml(file);
+		Assert.False(view.OptionsView.ShowGroupPanel || view.OptionsDetail.AllowExpandEmptyDetails);
+		File.Delete(file);
+	}
+	[Fact]
+	public void LegacyFlagsTakeEffectOnlyWhileLoading() {
+		GridView view = GridTests.Show(GridTests.Table(0));
+		view.BehaviorOptions = BehaviorOptionsFlags.MultiSelect;
+		Assert.True(view.OptionsBehavior.Editable && !view.OptionsSelection.MultiSelect);
+		view.GridControl.BeginInit();
+		view.BehaviorOptions = BehaviorOptionsFlags.MultiSelect | BehaviorOptionsFlags.AllowColumnResizing;
+		view.ViewOptions = ViewOptionsFlags.ShowGroupPanel;
+		view.GridControl.EndInit();
+		Assert.True(view.OptionsSelection.MultiSelect && view.OptionsCustomization.AllowColumnResizing && view.OptionsView.ShowGroupPanel);
+		Assert.False(view.OptionsBehavior.Editable || view.OptionsCustomization.AllowColumnMoving || view.OptionsView.ColumnAutoWidth);
+		Assert.Equal(BehaviorOptionsFlags.None, view.BehaviorOptions);
+	}
+}
