@@ -341,7 +341,7 @@ public class MouseTests {
 		GridView view = GridTests.Show(GridTests.Table(0));
 		view.Columns["City"].VisibleIndex = -1;
 		view.ShowCustomization();
-		Assert.Single(view.CustomizationForm.Columns.Items);
+		Assert.Single(((ListBox)view.CustomizationForm.Controls[0]).Items);
 		Size size = view.CustomizationForm.Size;
 		view.CustomizationFormBounds = new Rectangle(20, 30, 150, 300);
 		Assert.Equal(new Rectangle(20, 30, 0, 300), view.CustomizationFormBounds);

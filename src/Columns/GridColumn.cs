@@ -13,7 +13,6 @@ namespace DevExpress.XtraGrid.Columns {
 		int minWidth = 20;
 		OptionsColumn optionsColumn = new OptionsColumn();
 		internal ColumnView view;
-		public ColumnView View { get { return view; } }
 		public string FieldName { get { return fieldName; } set { fieldName = value; } }
 		public string Caption {
 			get { return caption; }

@@ -102,7 +102,6 @@ namespace DevExpress.XtraGrid.Views.Grid {
 		internal GridSummaryItemCollection(GridView view) {
 			this.view = view;
 		}
-		public GridSummaryItem this[int index] { get { return (GridSummaryItem)List[index]; } }
 		public GridSummaryItem Add(SummaryItemType summaryType, string fieldName) {
 			GridSummaryItem item = new GridSummaryItem(summaryType, fieldName);
 			List.Add(item);

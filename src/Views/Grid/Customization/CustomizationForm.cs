@@ -22,7 +22,6 @@ namespace DevExpress.XtraGrid.Views.Grid.Customization {
 			Controls.Add(list);
 			Populate();
 		}
-		public ListBox Columns { get { return list; } }
 		void Populate() {
 			list.Items.Clear();
 			foreach(GridColumn column in view.Columns)
