@@ -71,6 +71,14 @@ public class GridTests {
 		p = new Parser("abc");
 		Assert.Equal(0, p.ExpressionsCount);
 		Assert.Null(p.First);
+		ExpressionParser ex = null;
+		p.CreateExpression(ref ex, "abc");
+		Assert.Null(ex);
+		p.CreateExpression(ref ex, "[Price] >= 10");
+		p.CreateExpression(ref ex, "x");
+		Assert.Equal("Price", ex.Property);
+		p.CreateExpression(ref ex, "Price 10");
+		Assert.Equal("", ex.Property);
 	}
 	[Fact]
 	public void FilterItemShowsItsTextInAList() {

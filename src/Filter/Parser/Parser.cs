@@ -231,9 +231,11 @@ namespace DevExpress.XtraGrid.Filter.Parser{
 			CreateMainExpressions(ref second, firstPart);
 		}
 		public void CreateExpression(ref ExpressionParser exParser, string s){
+			ExpressionParser previous = exParser;
 			CreateMainExpressions(ref exParser, s);
-			// Strips the brackets that CreateProperty adds.
-			exParser.Property = exParser.Property.Substring(1, exParser.Property.Length - 2);
+			// Strips the brackets that CreateProperty adds, only from a part read now that has a property.
+			if ((exParser != previous) && (exParser.Property != ""))
+				exParser.Property = exParser.Property.Substring(1, exParser.Property.Length - 2);
 		}
 		private void CreateMainExpressions(ref ExpressionParser exParser, string s){
 			bool notToken = false;
