@@ -448,9 +448,9 @@ namespace DevExpress.XtraGrid.Views.Grid {
 				// The stored bounds keep any zero width or height. Only the bounds applied to the
 				// open form are filled in from its current size.
 				if(CustomizationForm != null && !value.IsEmpty) {
-					if(value.Width == 0) value.Width = ((CustomizationForm as Control)).Bounds.Width;
-					if(value.Height == 0) value.Height = ((CustomizationForm as Control)).Bounds.Height;
-					((CustomizationForm as Control)).Bounds = value;
+					if(value.Width == 0) value.Width = CustomizationForm.Bounds.Width;
+					if(value.Height == 0) value.Height = CustomizationForm.Bounds.Height;
+					CustomizationForm.Bounds = value;
 				}
 			}
 		}
@@ -844,7 +844,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
 			if(!OptionsDetail.AllowExpandEmptyDetails) {
 				allow = false;
 				if (!IsMasterRowEmptyEx(rowHandle, relationIndex)) {
-					IList list = ((DataController)DataController).GetDetailList(rowHandle, relationIndex);
+					IList list = DataController.GetDetailList(rowHandle, relationIndex);
 					if(list != null && list.Count > 0) allow = true;
 				}
 			}
