@@ -854,21 +854,21 @@ namespace DevExpress.XtraGrid.Views.Grid {
 				GridDetailInfo[] ds = GetDetailInfo(rowHandle, true);
 				if(ds == null || ds.Length == 0) allow = false;
 				else {
-					bool tmp = allow;
+					bool allowedSoFar = allow;
 					allow = false;
 					foreach(GridDetailInfo info in ds)
 						if(info.RelationIndex == relationIndex) {
-							allow = tmp;
+							allow = allowedSoFar;
 							break;
 						}
 				}
 			}
 			// The masterRowExpanding handlers see the computed result and may override it either
 			// way, so their answer is final.
-			MasterRowCanExpandEventHandler handler1 = (MasterRowCanExpandEventHandler)this.Events[masterRowExpanding];
-			if(handler1 != null) {
+			MasterRowCanExpandEventHandler handler = (MasterRowCanExpandEventHandler)this.Events[masterRowExpanding];
+			if(handler != null) {
 				MasterRowCanExpandEventArgs e = new MasterRowCanExpandEventArgs(rowHandle, relationIndex, allow);
-				handler1(this, e);
+				handler(this, e);
 				allow = e.Allow;
 			}
 			return allow;
@@ -883,12 +883,12 @@ namespace DevExpress.XtraGrid.Views.Grid {
 			// A row not expanded on this relation is never collapsible, and no handler is called
 			// for it.
 			if(!GetMasterRowExpandedEx(rowHandle, relationIndex)) return false;
-			MasterRowCanExpandEventHandler handler1 = (MasterRowCanExpandEventHandler)this.Events[masterRowCollapsing];
-			if(handler1 != null) {
+			MasterRowCanExpandEventHandler handler = (MasterRowCanExpandEventHandler)this.Events[masterRowCollapsing];
+			if(handler != null) {
 				// Collapsing is allowed by default. The masterRowCollapsing handlers can only
 				// change that default.
 				MasterRowCanExpandEventArgs e = new MasterRowCanExpandEventArgs(rowHandle, relationIndex, true);
-				handler1(this, e);
+				handler(this, e);
 				return e.Allow;
 			}
 			return true;
