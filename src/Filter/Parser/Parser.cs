@@ -81,10 +81,10 @@ namespace DevExpress.XtraGrid.Filter.Parser{
 			char[] quotes = {'\'', '#'};
 			// Removes one enclosing pair of ' or # only. A lone quote character is kept, and
 			// "'abc'" becomes "abc".
-			foreach(char quot in quotes){
+			foreach(char quote in quotes){
 				if ((s.Length > 1) && 
-					(s[0] == quot) &&
-					(s[s.Length - 1] == quot)){
+					(s[0] == quote) &&
+					(s[s.Length - 1] == quote)){
 					s = s.Substring(1, s.Length - 2);
 					break;
 				}
@@ -150,12 +150,12 @@ namespace DevExpress.XtraGrid.Filter.Parser{
 		}
 		public bool IsOperation(string s){
 			for(int i = 0; i < mainOperators.Length; i++)
-				if (s == mainOperators.GetValue(i).ToString()) return true;
+				if (s == mainOperators[i]) return true;
 			return false;
 		}
 		private int OperatorWeight(string s){
 			for(int i = 0; i < operators.Length; i++)
-				if (s == operators.GetValue(i).ToString()) return weights[i];
+				if (s == operators[i]) return weights[i];
 			return -1;
 		}
 		private void DestinationAdd(string s, int notToken){
@@ -256,13 +256,13 @@ namespace DevExpress.XtraGrid.Filter.Parser{
 		/// and the NOT of "IS NOT NULL" is not taken. Returns "" when no keyword ends the text.
 		/// </summary>
 		private string LexParser(ref string s){
-			string isString = "IS NOT";
+			string isNotKeyword = "IS NOT";
 			if(CorrectQuote(s)){
 				foreach ( string cOperator in operators)
 					if ((s.Length >= cOperator.Length) &&
 						(cOperator == s.Substring(s.Length - cOperator.Length, cOperator.Length).ToUpper()) &&
 						(((cOperator.Length != s.Length)&&(s.Substring(s.Length - cOperator.Length - 1, 1) == " ")) || (cOperator.Length == 1) || (cOperator.Length == s.Length)) &&
-						((s.Length < isString.Length)||(!(isString == s.Substring(s.Length - isString.Length, isString.Length).ToUpper())))){
+						((s.Length < isNotKeyword.Length)||(!(isNotKeyword == s.Substring(s.Length - isNotKeyword.Length, isNotKeyword.Length).ToUpper())))){
 						s = s.Substring(0, s.Length - cOperator.Length);
 						return cOperator;
 					}
@@ -276,14 +276,14 @@ namespace DevExpress.XtraGrid.Filter.Parser{
 			return result;
 		}
 		/// <summary>
-		/// Adds 1 for quote1 and subtracts 1 for quote2. When both are the same character it only
-		/// counts, since quote1 is tested first.
+		/// Adds 1 for openQuote and subtracts 1 for closeQuote. When both are the same character it only
+		/// counts, since openQuote is tested first.
 		/// </summary>
-		private int DifferentQuotesCount(string s, char quote1, char quote2){
+		private int DifferentQuotesCount(string s, char openQuote, char closeQuote){
 			int count = 0;
 			foreach(char c in s){
-				if (c == quote1) count++;
-				else if (c == quote2) count--;
+				if (c == openQuote) count++;
+				else if (c == closeQuote) count--;
 			}
 			return count;
 		}
