@@ -14,8 +14,8 @@ namespace DevExpress.XtraGrid.Views.Grid {
 			hash = new Hashtable();
 		}
 		public GridRow this[int index] { get { return List[index] as GridRow; } }
-		public GridRow Add(int rowHandle, int vIndex, int level, int totalHeight, object rowKey) {
-			GridRow r = new GridRow(rowHandle, vIndex, level, totalHeight, rowKey);
+		public GridRow Add(int rowHandle, int visibleIndex, int level, int totalHeight, object rowKey) {
+			GridRow r = new GridRow(rowHandle, visibleIndex, level, totalHeight, rowKey);
 			List.Add(r);
 			hash.Add(rowHandle, r);
 			return r;
