@@ -12,7 +12,6 @@ namespace DevExpress.XtraGrid.Menu {
 	using DevExpress.XtraGrid.Views.Base;
 	using DevExpress.XtraGrid.Views.Grid;
 	using DevExpress.XtraEditors;
-	using DevExpress.XtraGrid.Menu;
 
 	/// <summary>
 	/// Context menu for the group panel. Its three commands act on all groups of the view at once.
